@@ -35,11 +35,13 @@ public class TestAds : MonoBehaviour
     {
         loadingPanel.SetActive(true);
         GBNHZinit.AddOnLoadListener(OnAdsLoad);
+        LANRIDORCloud.AddOnLoadListener(OnLoad);
     }
 
-    void OnDesable()
+    void OnDisable()
     {
         GBNHZinit.RemoveOnLoadListener(OnAdsLoad);
+        LANRIDORCloud.RemoveOnLoadListener(OnLoad);
     }
     /// <summary>
     /// Hides the panel without waiting for the balance data.
