@@ -195,7 +195,6 @@ namespace UnityEngine
 		internal bool awake;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 
 		public override string name
 		{

@@ -118,7 +118,7 @@ namespace UnityEngine
 
 		public static int Range(int min, int max)
 		{
-			return max <= min ? min : generator.Next(min, max);
+			return generator.Next(min, max);
 		}
 
 		public static float Range(float min, float max)
