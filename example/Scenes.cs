@@ -49,13 +49,13 @@ public static class Scenes
 		shop.noMoney = Label("NoMoney", null, "Not enough coins", false);
 		shop.Bars = Many<Image>("Bar", 5, popup);
 		shop.BarsMaxAvailable = Many<Image>("BarMax", 5, popup);
-		shop.UpgradeButtons = Many<Image>("Upgrade", 5, popup).Select(b => b.gameObject).ToArray();
+		shop.UpgradeButtons = Images("Upgrade", 5, popup);
 		shop.UpgradeCostTexts = Many<Text>("UpgradeCost", 5, popup);
 		shop.Maxupdates = Enumerable.Range(0, 5).Select(i => Add<Text>("MaxText" + i, Obj("Max" + i, popup)).transform.parent.gameObject).ToArray();
-		shop.MatButtons = Many<Image>("Colour", 4, popup).Select(b => b.gameObject).ToArray();
-		shop.Locks = Many<Image>("ColourLock", 3, popup).Select(l => l.gameObject).ToArray();
+		shop.MatButtons = Images("Colour", 4, popup);
+		shop.Locks = Images("ColourLock", 3, popup);
 		shop.LocksText = Many<Text>("ColourCost", 4, popup);
-		shop.lockSkins = Many<Image>("SkinLock", 4, popup).Select(l => l.gameObject).ToArray();
+		shop.lockSkins = Images("SkinLock", 4, popup);
 		Set(shop, "trases", new[] { Trase(0, true, popup), Trase(1, false, popup) });
 
 		var ads = Obj("TestAds").AddComponent<TestAds>();
@@ -222,7 +222,12 @@ public static class Scenes
 
 	static GameObject[] Stars(string name, GameObject parent)
 	{
-		return Enumerable.Range(0, 3).Select(i => Obj(name + "Star" + i, parent, false).AddComponent<Image>().gameObject).ToArray();
+		return Images(name + "Star", 3, parent, false);
+	}
+
+	static GameObject[] Images(string name, int count, GameObject parent, bool active = true)
+	{
+		return Enumerable.Range(0, count).Select(i => Add<Image>(name + i, parent, active).gameObject).ToArray();
 	}
 
 	static T[] Many<T>(string name, int count, GameObject parent) where T : Component, new()

@@ -390,7 +390,7 @@ namespace UnityEngine
 				b.started = true;
 				if (Alive(b)) Call(b, "Start");
 			}
-			foreach (var b in scripts.Where(b => b.started && Alive(b) && b.enabled && b.gameObject.activeInHierarchy)) Call(b, "Update");
+			foreach (var b in scripts.Where(b => Alive(b) && b.enabled && b.gameObject.activeInHierarchy)) Call(b, "Update");
 			foreach (var c in Live<Component>()) c.Tick();
 			foreach (var co in routines)
 			{
