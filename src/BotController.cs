@@ -147,12 +147,12 @@ public class BotController : MonoBehaviour
 		AnimHorse.SetBool("penalty", true);
 		CurrentBotSpeed -= 5;
 		yield return new WaitForSeconds(0.5f);
-		// Speed stays at zero for 2 s, then returns to the saved value plus the 5 taken away
-		// earlier.
+		// Speed stays at zero for 2 s, then gets back the saved value plus the 5 taken away
+		// earlier; a speed pad's change in between is kept, so the pad's own undo still fits.
 		var cps = CurrentBotSpeed;
 		CurrentBotSpeed = 0;
 		yield return new WaitForSeconds(2);
-		CurrentBotSpeed = cps + 5;
+		CurrentBotSpeed += cps + 5;
 		isFail = false;
 		AnimHorse.SetBool("penalty", false);
 	}
@@ -191,11 +191,12 @@ public class BotController : MonoBehaviour
 				RunStart();
 			}	
 			// Small random jitter of ±0.5 each frame keeps bots at the same level from running in
-			// lockstep.
-			NMA.speed = Random.Range(CurrentBotSpeed - 0.5f, CurrentBotSpeed + 0.5f);
+			// lockstep; a bot stopped by its stumble stays stopped.
+			NMA.speed = CurrentBotSpeed > 0 ? Random.Range(CurrentBotSpeed - 0.5f, CurrentBotSpeed + 0.5f) : 0;
 			AnimHorse.SetBool("Run", true);
-			// Animation speed is the share of the requested speed that the agent actually reaches.
-			AnimHorse.SetFloat("speed", (NMA.velocity.magnitude/NMA.speed));
+			// Animation speed is the share of the requested speed that the agent actually reaches,
+			// and 0 while it is asked to stand.
+			AnimHorse.SetFloat("speed", NMA.speed > 0 ? (NMA.velocity.magnitude/NMA.speed) : 0);
 		}
 	}
 	IEnumerator JumpCoroutine()

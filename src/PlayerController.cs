@@ -181,7 +181,7 @@ public class PlayerController : MonoBehaviour
 			transform.position += transform.forward * speed * sprintMytiplie * flyMultiple* Dx * Time.deltaTime;
 			transform.Rotate(Vector3.up * Dy * mobility * Time.deltaTime);
 			anim.SetBool("Run", true);
-			anim.SetFloat("speed", speed/maxSpeed);
+			anim.SetFloat("speed", maxSpeed > 0 ? speed/maxSpeed : 0);
 			Hit -= Time.deltaTime;
 		}
 	}
@@ -325,7 +325,9 @@ public class PlayerController : MonoBehaviour
         yield return new WaitForSecondsRealtime(2f);
         anim.SetBool("penalty", false);
         // Restores maxSpeed from the saved upgrade level after the 2 s penalty, and in doing so
-        // drops any speed pad bonus still running.
+        // drops any speed pad bonus still running, so that pad takes nothing back later.
+        if (speedCoroutine != null) StopCoroutine(speedCoroutine);
+        speedCoroutine = null;
         maxSpeed = abil.CheckParam(0, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 0, 1));
     }
     void Die()
@@ -334,6 +336,9 @@ public class PlayerController : MonoBehaviour
         anim.SetBool("penalty", true);
         PlayAudioPlayer(dieClip);
         StartCoroutine(PenaltyCoroutine());
+        // Zeroing maxSpeed drops a running pad bonus as well, so that pad takes nothing back.
+        if (speedCoroutine != null) StopCoroutine(speedCoroutine);
+        speedCoroutine = null;
         maxSpeed = 0;
     }
     void AddEnergy()

@@ -232,6 +232,11 @@ namespace UnityEngine
 			return co;
 		}
 
+		public void StopCoroutine(Coroutine routine)
+		{
+			Engine.coroutines.Remove(routine);
+		}
+
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -394,6 +399,7 @@ namespace UnityEngine
 			foreach (var c in Live<Component>()) c.Tick();
 			foreach (var co in routines)
 			{
+				if (!coroutines.Contains(co)) continue;
 				if (!Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) coroutines.Remove(co);
 				else if ((co.realtime ? Time.unscaledTime : Time.time) >= co.wakeTime && !Resume(co)) coroutines.Remove(co);
 			}

@@ -76,7 +76,9 @@ public class MenuTests : Play
 	[Fact]
 	public void TestAdsShowsStatusAndSheetThenRewardAndRestart()
 	{
-		Run("frames 1");
+		Text first = Obj("AdsText").GetComponent<Text>();
+		Run("load Menu", "frames 1");
+		Assert.DoesNotContain("Crosspromo", first.text);
 		Assert.Contains("Crosspromo", Text("AdsText"));
 		Assert.Contains("1 - Bolt (2)", Text("AdsText"));
 		Assert.False(Obj("AdsLoadingPanel").activeSelf);

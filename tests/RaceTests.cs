@@ -123,6 +123,10 @@ public class RaceTests : Play
 		Assert.Equal(10, pc.maxSpeed);
 		MoveTo("Track0UpBarrier");
 		Assert.Equal(0, pc.maxSpeed);
+		Run("frames 20");
+		MoveTo("Track0SpeedUp");
+		Run("frames 40");
+		Assert.Equal(10, pc.maxSpeed);
 	}
 
 	[Fact]
@@ -132,7 +136,7 @@ public class RaceTests : Play
 		PlayerController pc = PlayerController.Instance;
 		Transform food = Obj("Track0Food").transform;
 		Assert.Equal(2, food.childCount);
-		pc.transform.position = food.GetChild(0).position;
+		pc.transform.position = food.GetChild(1).position;
 		Run("frames 1");
 		Assert.Equal(80, pc.magicCurrent);
 		Assert.Equal(1, food.childCount);
@@ -152,7 +156,10 @@ public class RaceTests : Play
 		MoveTo("Track0SpeedUp");
 		Assert.Equal(15, pc.maxSpeed);
 		Assert.False(Obj("Track0SpeedUpPad").activeSelf);
+		MoveTo("Track0DownBarrier");
 		Run("frames 31");
+		Assert.Equal(0, pc.maxSpeed);
+		Run("frames 10");
 		Assert.Equal(10, pc.maxSpeed);
 		MoveTo("Track0SpeedUp");
 		Assert.Equal(10, pc.maxSpeed);
