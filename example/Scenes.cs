@@ -179,10 +179,7 @@ public static class Scenes
 
 	static GameObject Food(string name)
 	{
-		var food = Obj(name);
-		food.tag = "Food";
-		food.AddComponent<Collider>().radius = 4;
-		return Engine.Prefab(food);
+		return Engine.Prefab(Zone(name, "Food", null, 0));
 	}
 
 	static GameObject Runner(string name)
