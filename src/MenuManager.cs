@@ -102,7 +102,6 @@ public class MenuManager : MonoBehaviour {
     {
         int indexAnimal = PlayerPrefs.GetInt("selectedanimal");
         int selectMaterial = shop.MatSelected[indexAnimal];
-        int isbuy = PlayerPrefs.GetInt("selectedanimal" + indexAnimal + " " + selectMaterial);
 
         shop.UpdateShopWindow();
         shop.SetMaterial(selectMaterial);

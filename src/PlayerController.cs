@@ -167,9 +167,7 @@ public class PlayerController : MonoBehaviour
 			// maxSpeed to 0, this pulls speed down to zero.
 			if (Mathf.Abs(speed) < maxSpeed * 1.05f)
 			{
-				int k = 0;
-					
-				speed += acceleration * Time.deltaTime - k;
+				speed += acceleration * Time.deltaTime;
 			}
 			else
 			{
@@ -188,7 +186,6 @@ public class PlayerController : MonoBehaviour
 	public void btnJump()
 	{
 		Debug.Log("Up");
-		AnimatorStateInfo stateInfo =anim.GetCurrentAnimatorStateInfo (0);
 		// Jumping again is blocked until JumpCoroutine clears fly after 1 s.
 		if (!fly)
 		{

@@ -208,7 +208,7 @@ public class ShopManager : MonoBehaviour {
             // Fill counts out of 8 steps, so current 4 gives 0.5. BarsMaxAvailable shows the
             // locked remainder: max 6 gives 0.25.
             Bars[i].fillAmount = current / 8f;
-            BarsMaxAvailable[i].fillAmount = 1f - PlayerPrefs.GetInt("upgrademax_" + selectedanimal + "_" + i) / 8f;
+            BarsMaxAvailable[i].fillAmount = 1f - max / 8f;
             if (current < 8 ) 
             {
                 UpgradeCostTexts[i].gameObject.SetActive(true);
@@ -443,7 +443,6 @@ public class ShopManager : MonoBehaviour {
 
     private void UpdateStars()
     {
-        int lastLevelNum = PlayerPrefs.GetInt("LevelEnded", -1);
         for (int i = 0; i < trases.Length; i++)
         {
             trases[i].OpenStar(PlayerPrefs.GetInt("levelStars" + i, -1));
@@ -473,7 +472,6 @@ public class ShopManager : MonoBehaviour {
 
     public void BTN_BuyHelicopter()
     {
-        string key = "helicopterbought_" + selectedanimal;
         if (Buy(HelicoptersCost[selectedanimal]))
         {
             PlayerPrefs.SetInt("helicopterbought_" + selectedanimal, 1);
