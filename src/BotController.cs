@@ -149,10 +149,10 @@ public class BotController : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		// Speed stays at zero for 2 s, then gets back the saved value plus the 5 taken away
 		// earlier; a speed pad's change in between is kept, so the pad's own undo still fits.
-		var cps = CurrentBotSpeed;
+		var savedSpeed = CurrentBotSpeed;
 		CurrentBotSpeed = 0;
 		yield return new WaitForSeconds(2);
-		CurrentBotSpeed += cps + 5;
+		CurrentBotSpeed += savedSpeed + 5;
 		isFail = false;
 		AnimHorse.SetBool("penalty", false);
 	}

@@ -40,7 +40,7 @@ public class PlayerController : MonoBehaviour
     public AudioClip crouchClip;
     public AudioClip sprintClip;
     public GameObject wrangDir;
-    private AudioSource playerAudioSourse;
+    private AudioSource playerAudioSource;
     private float magicDecrease = 20;
     [SerializeField]
     private float sprintMytiplie = 1;
@@ -56,7 +56,7 @@ public class PlayerController : MonoBehaviour
     public GameObject HitG;
     public float Hit = 1;
     public Transform startPos;
-    int snimalSelected;
+    int animalSelected;
 	public Ability abil;
 	private Coroutine speedCoroutine;
 	public static PlayerController Instance
@@ -73,7 +73,7 @@ public class PlayerController : MonoBehaviour
 		Agent.enabled = false;
 		rb = GetComponent<Rigidbody>();
 		abil = Ability.Instance;
-        playerAudioSourse = GetComponent<AudioSource>();
+        playerAudioSource = GetComponent<AudioSource>();
     }
 	
     void SetArrowPosition(Transform pos, Transform look)
@@ -85,18 +85,18 @@ public class PlayerController : MonoBehaviour
 	{
 		
 		// The selected animal indexes both the upgrade keys and GeneralController.dogs.
-		snimalSelected = PlayerPrefs.GetInt("selectedanimal");
+		animalSelected = PlayerPrefs.GetInt("selectedanimal");
         // Upgrade levels default to 1 when no level has been saved.
-        maxSpeed = abil.CheckParam(0, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 0, 1));
-        acceleration = abil.CheckParam(1, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 1, 1));
-        mobility = abil.CheckParam(4, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 4, 1));
-        afterburner = abil.CheckParam(2, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 2, 1));
-        magicMax = abil.CheckParam(3, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 3, 1));
+        maxSpeed = abil.CheckParam(0, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 0, 1));
+        acceleration = abil.CheckParam(1, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 1, 1));
+        mobility = abil.CheckParam(4, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 4, 1));
+        afterburner = abil.CheckParam(2, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 2, 1));
+        magicMax = abil.CheckParam(3, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 3, 1));
 
 		selectSkin = PlayerPrefs.GetInt("selectedanimal", 1);
-        selectMat = PlayerPrefs.GetInt("matselect " + snimalSelected);
+        selectMat = PlayerPrefs.GetInt("matselect " + animalSelected);
         ButtonHit.fillAmount = 0;
-		GameObject ins = Instantiate(GeneralController.Instance.dogs[snimalSelected],transform.position,GeneralController.Instance.dogs[snimalSelected].transform.rotation,transform);
+		GameObject ins = Instantiate(GeneralController.Instance.dogs[animalSelected],transform.position,GeneralController.Instance.dogs[animalSelected].transform.rotation,transform);
 		anim = ins.GetComponent<Animator>();
 		if(anim==null)
 		{
@@ -224,8 +224,8 @@ public class PlayerController : MonoBehaviour
 		
 	private void PlayAudioPlayer(AudioClip clip)
 	{
-		playerAudioSourse.clip = clip;
-		playerAudioSourse.Play ();
+		playerAudioSource.clip = clip;
+		playerAudioSource.Play ();
 	}
 	private IEnumerator Fade(int i, GameObject go)
 	{
@@ -325,7 +325,7 @@ public class PlayerController : MonoBehaviour
         // drops any speed pad bonus still running, so that pad takes nothing back later.
         if (speedCoroutine != null) StopCoroutine(speedCoroutine);
         speedCoroutine = null;
-        maxSpeed = abil.CheckParam(0, PlayerPrefs.GetInt("upgrade_" + snimalSelected + "_" + 0, 1));
+        maxSpeed = abil.CheckParam(0, PlayerPrefs.GetInt("upgrade_" + animalSelected + "_" + 0, 1));
     }
     void Die()
     {
