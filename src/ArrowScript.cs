@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ArrowScript : MonoBehaviour {
 
-    public ArrowScript()
-    {
-    }
-
     // Use this for initialization
     void Start () {
 	

@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour
 				cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, 80, Time.deltaTime);
 				// Drains 20 energy per second. magicMax must be nonzero for the fill ratio.
 				magicCurrent -= magicDecrease*Time.deltaTime;
-				ButtonHit.fillAmount = 1- ((magicCurrent/magicMax));
+				ButtonHit.fillAmount = 1- magicCurrent/magicMax;
 				particleWind.emit=true;
 			}
 			else
@@ -342,6 +342,6 @@ public class PlayerController : MonoBehaviour
     {
         // Energy is not capped, so food can raise it above magicMax.
         magicCurrent += 20;
-        ButtonHit.fillAmount = 1 - ((magicCurrent / magicMax));
+        ButtonHit.fillAmount = 1 - magicCurrent / magicMax;
     }
 }
